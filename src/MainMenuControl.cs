@@ -9,13 +9,15 @@ public class MainMenuControl : MonoBehaviour {
     }
 
     public void Start3PlayerMatch() {
+        SceneManager.LoadScene("cockfight3");
     }
 
     public void Start4PlayerMatch() {
+        SceneManager.LoadScene("cockfight4");
     }
 
     public void ShowCredits() {
-
+        SceneManager.LoadScene("credits");
     }
 
     public void QuitGame() {
