@@ -18,11 +18,15 @@ public class PlayerAttackController : MonoBehaviour {
         if (dashTimer > 0) {
             dashTimer -= Time.deltaTime;
             if (dashTimer <= 0) {
+                transform.GetComponent<playerController>().state = "idle";
+                anim.Play("idle");
             }
         }
         if (Input.GetButtonDown(heavyAttack)) {
+            DoHeavyAttack();
         }
         if (Input.GetButtonDown(weakAttack)) {
+            DoWeakAttack();
         }
     }
 

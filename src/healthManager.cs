@@ -178,7 +178,7 @@ public class healthManager : MonoBehaviour {
 
         // A sound plays only when the shown digit changes, picking the clip for the current whole
         // second.
-        if (countdown.text != prev && audioCounting.Length>round)
+        if (countdown.text != prev && audioCounting.Length>(int)timer)
             GameManager.GM.playAudio(Vector3.zero, audioCounting[(int)timer]);
          
 

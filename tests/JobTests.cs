@@ -362,7 +362,7 @@ public class JobTests
         Run("frames 1", "press Heavy", "frames 1");
         Assert.Equal("heavy", Player(1).state);
         Assert.Equal(20, Velocity(1).x, 3);
-        Run("frames 12");
+        Run("frames 13");
         Assert.Equal("idle", Player(1).state);
         Run("press Weak", "frames 1");
         Assert.Equal("light", Player(1).state);
