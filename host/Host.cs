@@ -26,6 +26,7 @@ public static class Host
     {
         Engine.Reset();
         GameManager.GM = null;
+        dataHub.Winner = 0;
         Engine.build = Build;
         Engine.Load(scene);
     }

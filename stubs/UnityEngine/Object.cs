@@ -106,7 +106,7 @@ namespace UnityEngine
             copy.components = components.Select(c => c.Copy(copy)).ToList();
             copy.transform = (Transform)copy.components[0];
             copy.transform.children = new List<Transform>();
-            copy.transform.up_ = null;
+            copy.transform.myparent = null;
             copy.transform.parent = parent;
             foreach (Transform child in transform.children)
                 child.gameObject.Copy(copy.transform);
@@ -165,17 +165,17 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
         internal float angle;
-        internal Transform up_;
+        internal Transform myparent;
         internal List<Transform> children = new List<Transform>();
 
         public Transform parent
         {
-            get { return up_; }
+            get { return myparent; }
             set
             {
-                if (up_ != null)
-                    up_.children.Remove(this);
-                up_ = value;
+                if (myparent != null)
+                    myparent.children.Remove(this);
+                myparent = value;
                 if (value != null)
                     value.children.Add(this);
             }
