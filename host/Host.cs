@@ -117,12 +117,11 @@ public static class Host
         return g;
     }
 
-    static T Trigger<T>(GameObject g, float width, float height) where T : Collider2D, new()
+    static void Trigger<T>(GameObject g, float width, float height) where T : Collider2D, new()
     {
         T c = g.AddComponent<T>();
         c.size = new Vector2(width, height);
         c.isTrigger = true;
-        return c;
     }
 
     static AudioClip[] Clips(string name, int count, float length = 0.5f)
