@@ -15,6 +15,8 @@ public class FeatherController : MonoBehaviour {
 	
 	void Update () {
 		if(!ps.IsAlive()) {
+            // The instance that psr.material made in Start goes with the object.
+            Destroy(psr.material);
             Destroy(gameObject);
         }
 	}

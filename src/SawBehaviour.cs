@@ -38,9 +38,8 @@ public class SawBehaviour : MonoBehaviour {
 
             transform.position = new Vector3(myWall.transform.position.x, myWall.transform.position.y, 0.2f);
 
-            // Step is scaled by the first frame's deltaTime only, so travel speed per frame is
-            // fixed afterwards.
-            velo = myWall.transform.up * speed * (Time.deltaTime);
+            // Velocity in units per second; Update scales it by each frame's deltaTime.
+            velo = myWall.transform.up * speed;
         }
 
     }
@@ -65,7 +64,7 @@ public class SawBehaviour : MonoBehaviour {
         // The saw rests on its wall for 0.8 seconds before sliding.
         if (staytime <= 0 && moving)
         {
-            transform.position = new Vector3(transform.position.x + velo.x, transform.position.y + velo.y, 0.2f);
+            transform.position = new Vector3(transform.position.x + velo.x * Time.deltaTime, transform.position.y + velo.y * Time.deltaTime, 0.2f);
         }
 
 

@@ -133,23 +133,23 @@ public class healthManager : MonoBehaviour {
 
 
             // With four players, three down leaves one survivor, who is passed to GameOver every
-            // frame until the countdown ends.
+            // frame until the countdown ends; when the last ones fall together, -1 passes no one.
             if (loosers >= 3)
             {
 
+                winningplayer = -1;
                 for (int i = 0; i < hps.Length; i++)
                 {
 
                     if (hps[i] > 0)
                     {
                         winningplayer = i;
-                        GameOver(i);
 
                     }
 
                 }
 
-
+                GameOver(winningplayer);
 
             }
 
@@ -200,7 +200,7 @@ public class healthManager : MonoBehaviour {
 
         // countround allows a single win increment per round; Restart re-arms it through
         // onceinalifetime on the next round end.
-        if (countround)
+        if (countround && playerwin >= 0)
         {
             wincount[playerwin]++;
             countround = false;
@@ -229,6 +229,7 @@ public class healthManager : MonoBehaviour {
             j.state = "idle";
             // Health is set to 5 here regardless of the inspector value read in Start.
             j.health = 5;
+            hps[j.player - 1] = j.health;
             
 
         }

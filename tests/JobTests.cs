@@ -235,6 +235,30 @@ public class JobTests
         Assert.True(Find("fight").transform.localScale.x > 1);
         Run("frames 60");
         Assert.Null(Find("fight"));
+
+        // The order of Updates is not fixed: the panel restarts the round after the fighters,
+        // and runs before them in the next frame.
+        GameObject panel = Panel.gameObject;
+        Player(2).health = 0;
+        Until(() => Panel.shortpause);
+        Engine.objects.Remove(panel);
+        Engine.objects.Add(panel);
+        Until(() => !Panel.shortpause);
+        Engine.objects.Remove(panel);
+        Engine.objects.Insert(0, panel);
+        Run("frames 1");
+        Assert.False(Panel.shortpause);
+        Assert.Equal(new[] { 2, 0, 0, 0 }, Panel.wincount);
+
+        // The last two fall in the same frame: a countdown that no one wins, then a new round.
+        Player(1).health = 0;
+        Player(2).health = 0;
+        Run("frames 2");
+        Assert.True(Panel.shortpause);
+        Until(() => !Panel.shortpause);
+        Run("frames 1");
+        Assert.Equal(new[] { 2, 0, 0, 0 }, Panel.wincount);
+        Assert.True(Player(1).alive && Player(2).alive);
     }
 
     [Fact]

@@ -32,10 +32,11 @@ namespace UnityEngine
             return copy;
         }
 
-        // Taken out at the end of the frame.
+        // Taken out at the end of the frame; an asset such as a material has nothing to take out.
         public static void Destroy(Object obj)
         {
-            Engine.doomed.Add((GameObject)obj);
+            if (obj is GameObject)
+                Engine.doomed.Add((GameObject)obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
