@@ -256,7 +256,6 @@ public class JobTests
         Run("frames 2");
         Assert.True(Panel.shortpause);
         Until(() => !Panel.shortpause);
-        Run("frames 1");
         Assert.Equal(new[] { 2, 0, 0, 0 }, Panel.wincount);
         Assert.True(Player(1).alive && Player(2).alive);
     }
