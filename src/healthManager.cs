@@ -105,7 +105,7 @@ public class healthManager : MonoBehaviour {
                 {
 
                     if (health[i] != null)
-                        health[i].fillAmount = (float)hps[i] / (float)healthmax;
+                        health[i].fillAmount = hps[i] / healthmax;
 
                 }
                 if (hps[i] <= 0)
