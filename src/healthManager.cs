@@ -222,14 +222,14 @@ public class healthManager : MonoBehaviour {
 
         for (int i = 0; i < players.Length; i++)
         {
-            playerController j = players[i].GetComponent<playerController>();
+            playerController controller = players[i].GetComponent<playerController>();
 
-            j.Reset();
-            j.alive = true;
-            j.state = "idle";
+            controller.Reset();
+            controller.alive = true;
+            controller.state = "idle";
             // Health is set to 5 here regardless of the inspector value read in Start.
-            j.health = 5;
-            hps[j.player - 1] = j.health;
+            controller.health = 5;
+            hps[controller.player - 1] = controller.health;
             
 
         }
