@@ -3,16 +3,16 @@ using UnityEngine;
 public class SpikeControl : MonoBehaviour {
 
     private Sprite[] spikeSprites;
-    private SpriteRenderer sprite;
+    private SpriteRenderer spriteRenderer;
     private int currentIndex = 0;
 
 	// Use this for initialization
 	void Start () {
-        sprite = GetComponent<SpriteRenderer>();
+        spriteRenderer = GetComponent<SpriteRenderer>();
         
        // Loads every sprite sliced from the same texture so blood stages advance through that
        // sheet.
-       spikeSprites = Resources.LoadAll<Sprite>("Sprites/" + sprite.sprite.texture.name);
+       spikeSprites = Resources.LoadAll<Sprite>("Sprites/" + spriteRenderer.sprite.texture.name);
     }
 
     // Update is called once per frame
@@ -43,8 +43,7 @@ public class SpikeControl : MonoBehaviour {
         {
             if (colliders[i].collider.gameObject.tag=="Spikes")
             {
-                SpikeControl self = colliders[i].collider.gameObject.GetComponent<SpikeControl>();
-                self.MakeLittleBloody();
+                colliders[i].collider.gameObject.GetComponent<SpikeControl>().MakeLittleBloody();
             }
 
         }
