@@ -27,8 +27,6 @@ public class CameraFXController : MonoBehaviour {
         // At trauma 0.5, amount 1 adds only 0.25.
         trauma += amount*Mathf.Pow(1 - trauma, 2);
         if (trauma > 1) {
-            // Spawns NumberOfNPC identical text objects stacked at the origin to compare text
-            // renderers.
             trauma = 1;
         }
     }

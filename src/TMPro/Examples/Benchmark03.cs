@@ -15,6 +15,8 @@ namespace TMPro.Examples
         // Use this for initialization
         void Start()
         {   
+            // Spawns NumberOfNPC identical text objects stacked at the origin to compare text
+            // renderers.
             for (int i = 0; i < NumberOfNPC; i++)
             {
                 // SpawnType 0 uses TextMeshPro; any other value uses legacy TextMesh.
