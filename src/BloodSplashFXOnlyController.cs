@@ -3,7 +3,7 @@ using UnityEngine;
 public class BloodSplashFXOnlyController : MonoBehaviour
 {
     /// <summary>
-    /// Destroys the splash object; no caller in these scripts, likely invoked from outside.
+    /// Destroys the splash object; called by the splash animation's end event.
     /// </summary>
     public void Kill()
     {

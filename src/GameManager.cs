@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Each sound gets its own pooled-free object from AudioControllerObject; a null clip plays
+    /// Each sound gets its own new object from AudioControllerObject; a null clip plays
     /// nothing.
     /// </summary>
     public void playAudio(Vector3 position, AudioClip audio)
