@@ -32,9 +32,7 @@ public class BloodDecalController : MonoBehaviour
         else
         
         {
-            // Sign times absolute value equals distance, so this is current plus distance times
-            // speed.
-            return current + Mathf.Sign(distance) * Mathf.Abs(distance) * speed;
+            return current + distance * speed;
         }
     }
 }
